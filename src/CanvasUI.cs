@@ -812,7 +812,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                 this.cameraMagge.transform.LookAt(this.mageWarrior.mageCamera.transform);
                 // The step per frame is fixedDeltaTime * 90, which is 1.8 units at Unity's default
                 // 0.02, so the flight speed follows the frame rate.
-                this.cameraMagge.transform.Translate((this.cameraMagge.transform.forward * Time.fixedDeltaTime) * 90);
+                this.cameraMagge.transform.Translate((this.cameraMagge.transform.forward * Time.fixedDeltaTime) * 90, Space.World);
                 float distance = Vector3.Distance(this.cameraMagge.transform.position, this.mageWarrior.mageCamera.transform.position);
                 // Within 30 units the view switches to the mage's own camera, and the mage's
                 // 30-second run starts.

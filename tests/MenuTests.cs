@@ -107,7 +107,7 @@ public class MenuTests : HostTest
             float start = camera.position.z, end = ui.GetCapsuleCollider().transform.position.z;
             Run(level == "btLevel3" ? "drag -50 0" : "drag 0 50", "wait 0.3");
             Assert.InRange(camera.position.z, start + 5, end + 5);
-            Run(level == "btLevel3" ? "drag 50 0" : "drag 0 -50", "wait 3");
+            Run(level == "btLevel3" ? "drag 50 0" : "drag 0 -50", "wait 1");
             Assert.InRange(camera.position.z, start - 1.01f, start);
             Run("release");
         }
