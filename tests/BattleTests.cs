@@ -76,7 +76,8 @@ public class BattleTests : HostTest
         OnlyEnemy(0);
         ui.listFirstEnemyWarrior[0].hit = 250;
         ui.listCapsuleEnemy1.ForEach(point => point.transform.position = new Vector3(0, 0, 8));
-        Run("click btLevel1");
+        // A soldier passes over an archer on the gate, which only enemy archers may target.
+        Run("click btLevel1", "click btArrow", "tap 0 -2");
 
         Assert.True(WaitUntil(() => ui.simpleHealthBar.fill < 1, 8));
         Assert.Equal(0.5f, ui.simpleHealthBar.fill);
@@ -109,5 +110,11 @@ public class BattleTests : HostTest
         Run("wait 3.1");
         Assert.True(ui.pnlLevel.activeSelf);
         Assert.False(ui.btContinue.gameObject.activeSelf);
+
+        // Winning a level below the highest open one advances nothing.
+        Run("click btLevel1");
+        Set("enemyGold", 0);
+        Assert.True(WaitUntil(() => ui.lblResult.text == "YOU WIN", 1));
+        Assert.Equal((2, 1), Saved());
     }
 }

@@ -72,8 +72,14 @@ public class MenuTests : HostTest
         Run("click btLevel1", "click btHome");
         Assert.True(ui.IsPause && ui.pnlLevel.activeSelf && ui.btContinue.gameObject.activeSelf);
 
+        // No spawn tick runs while paused, and the interval starts again at the resume.
+        Run("wait 4.5");
+        Assert.Empty(Alive<EnemyWarrior>());
         Run("click btContinue");
         Assert.False(ui.IsPause || ui.pnlLevel.activeSelf || ui.btContinue.gameObject.activeSelf);
+        Run("wait 3");
+        Assert.Empty(Alive<EnemyWarrior>());
+        Assert.True(WaitUntil(() => Alive<EnemyWarrior>().Any(), 2));
 
         Run("escape");
         Assert.True(ui.IsPause && ui.pnlLevel.activeSelf && ui.btContinue.gameObject.activeSelf);
