@@ -114,10 +114,6 @@ namespace UnityEngine
         {
             this.name = name;
             transform = (Transform)AddComponent(components.FirstOrDefault(typeof(Transform).IsAssignableFrom) ?? typeof(Transform));
-            foreach (Type type in components.Where(t => !typeof(Transform).IsAssignableFrom(t)))
-            {
-                AddComponent(type);
-            }
             all.Add(this);
         }
 
