@@ -109,7 +109,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
 
-        /// <summary>A Transform type among the components (RectTransform) replaces the plain one.</summary>
+        /// <summary>Of the types given, only a Transform type is used: it replaces the plain Transform.</summary>
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
