@@ -88,6 +88,10 @@ public class BattleTests : HostTest
         Assert.True(ui.pnlLevel.activeSelf);
         Assert.False(ui.btContinue.gameObject.activeSelf);
         Assert.Equal((1, 0), Saved());
+
+        // The soldiers left at the gate are gone before the new game's first frame.
+        Run("click btLevel1");
+        Assert.Equal(1f, ui.simpleHealthBar.fill);
     }
 
     [Fact]
