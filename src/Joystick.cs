@@ -131,7 +131,7 @@ public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
 		{
 			// Only stage 3 (levels 7-8) drags vertically. The handle stays within half the pad
 			// height of the pad's centre.
-			float v3y = imgMove.transform.position.y + localPos.y;
+			float v3y = rect.transform.position.y + localPos.y;
 			if (localPos.y > 0)
 			{
 				if (v3y > rect.transform.position.y + rect.rect.height / 2)
@@ -179,7 +179,7 @@ public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
 		else
 		{
 			// In horizontal mode, dragging right gives a negative moveZ.
-			float v3x = imgMove.transform.position.x + localPos.x;
+			float v3x = rect.transform.position.x + localPos.x;
 			if (localPos.x > 0)
 			{
 				if (v3x > rect.transform.position.x + rect.rect.width / 2)
