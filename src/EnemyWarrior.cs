@@ -60,9 +60,9 @@ public class EnemyWarrior : BaseWarrior
             return;
         }
 
-        if (!m_CharacterController.isGrounded)
+        if (m_CharacterController.enabled && !m_CharacterController.isGrounded)
         {
-            m_CharacterController.Move(Physics.gravity * 3f * Time.fixedDeltaTime);
+            m_CharacterController.Move(Physics.gravity * 3f * Time.deltaTime);
         }
 
         // The death branch runs on one frame only, as in Warrior.

@@ -111,9 +111,9 @@ public class Warrior : BaseWarrior
 
         // CharacterController applies no gravity of its own, so the body is pushed down while
         // airborne.
-        if (!m_CharacterController.isGrounded)
+        if (m_CharacterController.enabled && !m_CharacterController.isGrounded)
         {
-            m_CharacterController.Move(Physics.gravity * 3f * Time.fixedDeltaTime);
+            m_CharacterController.Move(Physics.gravity * 3f * Time.deltaTime);
         }
 
         if (WaitTime.HasValue)
