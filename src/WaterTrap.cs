@@ -18,7 +18,7 @@ public class WaterTrap : MonoBehaviour
         // 3, and after that it deals 30 per frame.
         if(transform.position.y < 3)
         {
-            transform.Translate(transform.up * Time.fixedDeltaTime * 0.3f);
+            transform.Translate(transform.up * Time.deltaTime * 0.3f);
 
             canvasUI.DamageAllWarrior(transform.position, 0.1f);
         }
