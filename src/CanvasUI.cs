@@ -1018,14 +1018,14 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         this.createWarriorIndex = 1;
         this.ClearColor();
         Color color = btArrowPanel.GetComponent<Image>().color;
-        this.btArrowPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.5f);
+        this.btArrowPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.5f);
     }
     private void OnClickBtHeavy()
     {
         this.createWarriorIndex = 0;
         this.ClearColor();
         Color color = btHeavyPanel.GetComponent<Image>().color;
-        this.btHeavyPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.5f);
+        this.btHeavyPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.5f);
     }
 
     private void OnClickBtCavalry()
@@ -1033,7 +1033,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         this.createWarriorIndex = 2;
         this.ClearColor();
         Color color = btCavalryPanel.GetComponent<Image>().color;
-        this.btCavalryPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.5f);
+        this.btCavalryPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.5f);
     }
 
     private void OnClickBtYes()
@@ -1047,13 +1047,13 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     private void ClearColor()
     {
         Color color = btArrowPanel.GetComponent<Image>().color;
-        this.btArrowPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.0f);
+        this.btArrowPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.0f);
 
         color = btCavalryPanel.GetComponent<Image>().color;
-        this.btCavalryPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.0f);
+        this.btCavalryPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.0f);
 
         color = btHeavyPanel.GetComponent<Image>().color;
-        this.btHeavyPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.g, 0.0f);
+        this.btHeavyPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.0f);
     }
     /// <summary>
     /// Buys one enemy from the budget. A random type is picked first. If the budget can't cover
