@@ -356,14 +356,13 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         // continues.
         try
         {
-            bool isException = false;
-
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject androidJavaObject = unity.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaObject packageManager = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
 
             for (int i = 0; i < packagenames.Count; i++)
             {
+                bool isException = false;
                 AndroidJavaObject launch = null;
                 try
                 {
