@@ -107,7 +107,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     #endregion
     private List<Vector3> listCameraVector = new List<Vector3>();
     private float castleEnergy;
-    private float maxEastleEnergy;
+    private float maxCastleEnergy;
 
     [SerializeField] public List<AudioClip> clips;
     #region ForGame
@@ -673,8 +673,8 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         this.firstCamera.gameObject.SetActive(false);
         // The castle always starts at 500. DamageCastle lowers it, and 0 or below is a loss.
         castleEnergy = 500;
-        maxEastleEnergy = 500;
-        simpleHealthBar.UpdateBar(castleEnergy, maxEastleEnergy);
+        maxCastleEnergy = 500;
+        simpleHealthBar.UpdateBar(castleEnergy, maxCastleEnergy);
         this.btHorn.gameObject.SetActive(false);
         this.btFire.gameObject.SetActive(false);
         this.btWaterFall.gameObject.SetActive(false);
@@ -1464,7 +1464,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     {
         // Energy can drop below zero. Update treats 0 or below as a loss.
         castleEnergy -= damage;
-        simpleHealthBar.UpdateBar(castleEnergy, maxEastleEnergy);
+        simpleHealthBar.UpdateBar(castleEnergy, maxCastleEnergy);
     }
 
     /// <summary>
