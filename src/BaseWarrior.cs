@@ -13,8 +13,8 @@ public class BaseWarrior : MonoBehaviour
 	protected string deadAnimName;
 
 	protected string runAnimName;
-	protected int firstAtttackIndex;
-	protected int endAttacIndex;
+	protected int firstAttackIndex;
+	protected int endAttackIndex;
 	protected int firstDeadIndex;
 	protected int endDeadIndex;
 	[SerializeField] public float energy = 100f;

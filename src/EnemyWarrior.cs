@@ -34,8 +34,8 @@ public class EnemyWarrior : BaseWarrior
         if (warriorFightType == EWarriorFightType.Archer)
         {
             runAnimName = listAnimName[2];
-            firstAtttackIndex = 5;
-            endAttacIndex = 5;
+            firstAttackIndex = 5;
+            endAttackIndex = 5;
 
             firstDeadIndex = 7;
             endDeadIndex = 8;
@@ -45,8 +45,8 @@ public class EnemyWarrior : BaseWarrior
         else
         {
             runAnimName = listAnimName[3];
-            firstAtttackIndex = 6;
-            endAttacIndex = 7;
+            firstAttackIndex = 6;
+            endAttackIndex = 7;
 
             firstDeadIndex = 9;
             endDeadIndex = 10;
@@ -129,7 +129,7 @@ public class EnemyWarrior : BaseWarrior
         }
         else if (!anim.IsPlaying(previousAttackAnimName))
         {
-            previousAttackAnimName = listAnimName[UnityEngine.Random.Range(firstAtttackIndex, endAttacIndex + 1)];
+            previousAttackAnimName = listAnimName[UnityEngine.Random.Range(firstAttackIndex, endAttackIndex + 1)];
 
             anim.Play(previousAttackAnimName);
 

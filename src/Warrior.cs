@@ -62,8 +62,8 @@ public class Warrior : BaseWarrior
         if (warriorFightType == EWarriorFightType.Archer)
         {
             runAnimName = listAnimName[2];
-            firstAtttackIndex = 5;
-            endAttacIndex = 5;
+            firstAttackIndex = 5;
+            endAttackIndex = 5;
 
             firstDeadIndex = 7;
             endDeadIndex = 8;
@@ -82,8 +82,8 @@ public class Warrior : BaseWarrior
 
             // These ranges are inclusive: Random.Range with ints excludes its upper bound, so
             // callers add 1.
-            firstAtttackIndex = 6;
-            endAttacIndex = 7; //  生成随机数区间
+            firstAttackIndex = 6;
+            endAttackIndex = 7; //  生成随机数区间
 
             firstDeadIndex = 9;
             endDeadIndex = 10;
@@ -235,7 +235,7 @@ public class Warrior : BaseWarrior
             else if (!anim.IsPlaying(previousAttackAnimName))
             {
                 // 3.3.1 未攻击情况
-                previousAttackAnimName = listAnimName[UnityEngine.Random.Range(firstAtttackIndex, endAttacIndex + 1)];
+                previousAttackAnimName = listAnimName[UnityEngine.Random.Range(firstAttackIndex, endAttackIndex + 1)];
 
                 anim.Play(previousAttackAnimName);
 
