@@ -66,7 +66,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     private List<float> listArrowHumanTime = new List<float>();
     private List<float> listArrowOrcTime = new List<float>();
     private List<float> listSwordHumanTime = new List<float>();
-    private List<float> listswordOrcTime = new List<float>();
+    private List<float> listSwordOrcTime = new List<float>();
     private int createWarriorIndex;
     public List<GameObject> levels;
     [SerializeField] public Button btLevel1;
@@ -1352,7 +1352,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             this.listArrowOrcTime.Add(Time.realtimeSinceStartup);
         }
     }
-    public void AddswordTime(BaseWarrior baseWarrior)
+    public void AddSwordTime(BaseWarrior baseWarrior)
     {
         if (baseWarrior.warriorType == EWarriorType.Human)
         {
@@ -1360,7 +1360,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         }
         else if (baseWarrior.warriorType == EWarriorType.Orc)
         {
-            this.listswordOrcTime.Add(Time.realtimeSinceStartup);
+            this.listSwordOrcTime.Add(Time.realtimeSinceStartup);
         }
     }
     /// <summary>
@@ -1425,18 +1425,18 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         }
         else if (baseWarrior.warriorType == EWarriorType.Orc)
         {
-            for (int i = 0; i < this.listswordOrcTime.Count;)
+            for (int i = 0; i < this.listSwordOrcTime.Count;)
             {
-                if (Time.realtimeSinceStartup > (this.listswordOrcTime[i] + second))
+                if (Time.realtimeSinceStartup > (this.listSwordOrcTime[i] + second))
                 {
-                    this.listswordOrcTime.RemoveAt(i);
+                    this.listSwordOrcTime.RemoveAt(i);
                 }
                 else
                 {
                     i++;
                 }
             }
-            return this.listswordOrcTime.Count;
+            return this.listSwordOrcTime.Count;
         }
         return int.MaxValue;
     }

@@ -144,7 +144,7 @@ public class EnemyWarrior : BaseWarrior
                     audioSource.clip = fightClip;
                     audioSource.Play();
 
-                    canvasUI.AddswordTime(this);
+                    canvasUI.AddSwordTime(this);
                 }
 
                 target.Warrior_.Demage(hit);

@@ -252,7 +252,7 @@ public class Warrior : BaseWarrior
                         audioSource.clip = fightClip;
                         audioSource.Play();
 
-                        canvasUI.AddswordTime(this);
+                        canvasUI.AddSwordTime(this);
                     }
 
                     target.EnemyWarrior_.Demage(hit);
