@@ -432,8 +432,8 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             // The level camera stays off until that flight ends 30 seconds later, or until
             // NewGame.
             Camera sourceCam = GetCamera();
-            cameraMagge = Instantiate<Camera>(sourceCam);
-            cameraMagge.transform.position = sourceCam.transform.position;
+            cameraMage = Instantiate<Camera>(sourceCam);
+            cameraMage.transform.position = sourceCam.transform.position;
             sourceCam.gameObject.SetActive(false);
             mageWarrior.audioSourceMage.clip = clipHorn;
             mageWarrior.audioSourceMage.loop = false;
@@ -639,10 +639,10 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                 this.mageWarrior = null;
             }
         }
-        if (cameraMagge != null)
+        if (cameraMage != null)
         {
-            this.cameraMagge.gameObject.SetActive(false);
-            this.cameraMagge = null;
+            this.cameraMage.gameObject.SetActive(false);
+            this.cameraMage = null;
         }
         this.btVideo.gameObject.SetActive(true);
 
@@ -805,21 +805,21 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                 }
                 return;
             }
-            #region Magge Work
-            if (this.cameraMagge != null)
+            #region Mage Work
+            if (this.cameraMage != null)
             {
-                this.cameraMagge.transform.LookAt(this.mageWarrior.mageCamera.transform);
+                this.cameraMage.transform.LookAt(this.mageWarrior.mageCamera.transform);
                 // The step per frame is fixedDeltaTime * 90, which is 1.8 units at Unity's default
                 // 0.02, so the flight speed follows the frame rate.
-                this.cameraMagge.transform.Translate((this.cameraMagge.transform.forward * Time.fixedDeltaTime) * 90, Space.World);
-                float distance = Vector3.Distance(this.cameraMagge.transform.position, this.mageWarrior.mageCamera.transform.position);
+                this.cameraMage.transform.Translate((this.cameraMage.transform.forward * Time.fixedDeltaTime) * 90, Space.World);
+                float distance = Vector3.Distance(this.cameraMage.transform.position, this.mageWarrior.mageCamera.transform.position);
                 // Within 30 units the view switches to the mage's own camera, and the mage's
                 // 30-second run starts.
                 if (distance <= 30)
                 {
                     this.mageWarrior.mageCamera.gameObject.SetActive(true);
-                    this.cameraMagge.gameObject.SetActive(false);
-                    this.cameraMagge = null;
+                    this.cameraMage.gameObject.SetActive(false);
+                    this.cameraMage = null;
                     this.mageRunTime = DateTime.Now;
                 }
             }
@@ -834,7 +834,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                     this.mageWarrior.audioSourceMage.Stop();
                 }
             }
-            #endregion Magge Work
+            #endregion Mage Work
             #region Game Work
             if (this.level > 0)
             {
@@ -1539,7 +1539,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     }
     #endregion
     #region Ad
-    private Camera cameraMagge;
+    private Camera cameraMage;
     private Warrior mageWarrior;
     private bool isMageAudioPause;
     private int gold;

@@ -71,7 +71,7 @@ public class PowerTests : HostTest
         Assert.False(ui.cameras[2].gameObject.activeSelf);
         Assert.True(Playing(mage.audioSourceMage, ui.clipHorn));
         Assert.True(WaitUntil(() => mage.mageCamera.gameObject.activeSelf, 2));
-        Assert.Null(Get("cameraMagge"));
+        Assert.Null(Get("cameraMage"));
         Assert.True(WaitUntil(() => Playing(mage.audioSourceMage, ui.clipBattle), 7));
     }
 
