@@ -9,7 +9,7 @@ public class BaseWarrior : MonoBehaviour
 	protected CharacterController m_CharacterController;
 	protected List<string> listAnimName = new List<string> ();
 	protected string previousAttackAnimName;
-	protected float demage;
+	protected float damage;
 	protected string deadAnimName;
 
 	protected string runAnimName;
@@ -46,12 +46,12 @@ public class BaseWarrior : MonoBehaviour
 	/// Archers take triple the incoming value, so a hit of 2 stores 6. The result replaces any
 	/// earlier stored value instead of adding to it.
 	/// </summary>
-	internal void Demage(float demage) {
+	internal void Damage(float damage) {
 		if (warriorFightType == EWarriorFightType.Archer) 
 		{
-			demage *= 3;
+			damage *= 3;
 		}
-		this.demage = demage;
+		this.damage = damage;
 		
 	}
 } 

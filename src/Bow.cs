@@ -27,7 +27,7 @@ public class Bow : MonoBehaviour
 
 				// Damage comes from the shooter's hit, and the arrow is destroyed after its first
 				// enemy.
-				warrior.Demage(baseWarrior.hit);
+				warrior.Damage(baseWarrior.hit);
 				Destroy(gameObject);
 				
 			

@@ -1131,7 +1131,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             {
                 if (item.transform.position.y <= 1.0f)
                 {
-                    item.Demage(damage);
+                    item.Damage(damage);
                 }
             }
         }
@@ -1143,7 +1143,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             {
                 if (item.transform.position.y <= 1.0f)
                 {
-                    item.Demage(damage);
+                    item.Damage(damage);
                 }
             }
         }
@@ -1485,7 +1485,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                         {
                             if (warrior.transform.position.z <= zb)
                             {
-                                warrior.Demage(damage);
+                                warrior.Damage(damage);
                             }
                         }
                     }
@@ -1504,7 +1504,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                         {
                             if (warrior.transform.position.z <= zb)
                             {
-                                warrior.Demage(damage);
+                                warrior.Damage(damage);
                             }
                         }
                     }

@@ -71,10 +71,10 @@ public class EnemyWarrior : BaseWarrior
             return;
         }
 
-        if (demage > 0)
+        if (damage > 0)
         {
-            energy -= demage;
-            demage = 0;
+            energy -= damage;
+            damage = 0;
         }
 
         if (energy <= 0)
@@ -147,7 +147,7 @@ public class EnemyWarrior : BaseWarrior
                     canvasUI.AddSwordTime(this);
                 }
 
-                target.Warrior_.Demage(hit);
+                target.Warrior_.Damage(hit);
             }
         }
         else if (!isGate && warriorFightType == EWarriorFightType.Archer)

@@ -148,11 +148,11 @@ public class Warrior : BaseWarrior
             return;
         }
 
-        // Hits collect in demage between frames and are applied here once.
-        if (demage > 0)
+        // Hits collect in damage between frames and are applied here once.
+        if (damage > 0)
         {
-            energy -= demage;
-            demage = 0;
+            energy -= damage;
+            damage = 0;
         }
 
         if (energy <= 0)
@@ -255,7 +255,7 @@ public class Warrior : BaseWarrior
                         canvasUI.AddSwordTime(this);
                     }
 
-                    target.EnemyWarrior_.Demage(hit);
+                    target.EnemyWarrior_.Damage(hit);
                 }
 
             }
