@@ -121,8 +121,8 @@ public class Warrior : BaseWarrior
             anim.Play(listAnimName[0]);
 
             // 开始战斗
-            var canPlayBattleSound = DateTime.Now - WaitTime.Value;
-            if (canPlayBattleSound.TotalSeconds > 6 + canvasUI.PauseTime)
+            var waited = DateTime.Now - WaitTime.Value;
+            if (waited.TotalSeconds > 6 + canvasUI.PauseTime)
             {
                 if (audioSourceMage != null)
                 {
