@@ -196,10 +196,8 @@ public class Warrior : BaseWarrior
                 target.EnemyWarrior_.transform.position.z
                 );
 
-            Vector3 curPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-
             // 2.1.对准Enemy
-            Vector3 relative = enemyPos - curPos;
+            Vector3 relative = enemyPos - transform.position;
             gameObject.transform.rotation = Quaternion.LookRotation(relative);
 
             // 3.1.休闲
