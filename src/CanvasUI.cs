@@ -1093,7 +1093,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         LevelData levelData = listLevelData[this.level - 1];
         // Share of the budget left, truncated to an int. Example: level 1 budget 2000, 1900 left
         // gives 95.
-        this.progressRadialBehaviour.Value = (int)(((float)enemyGold / (float)levelData.EnemyGold) * 100);
+        this.progressRadialBehaviour.Value = (int)(((float)enemyGold / levelData.EnemyGold) * 100);
         EnemyWarrior enemyWarrior = Instantiate(this.listFirstEnemyWarrior[index]);
         List<CapsuleCollider> list = listCapsuleEnemy1;
         // (level - 1) / 2 maps level pairs to spawn lists: 1-2 to list 1, 3-4 to list 2, 5-6 to
