@@ -8,8 +8,6 @@ using UnityEngine.Networking;
 using System.IO;
 using UnityEngine.Advertisements;
 
-#pragma warning disable UnityOptimizeLargeType // Optimize types with too many bytes
-
 /// <summary>
 /// Game controller for the whole match. It owns the warrior lists, both gold budgets, the spawn
 /// timer, pause and resume, win and loss, level unlocks, ads and save data. The field `level` is
