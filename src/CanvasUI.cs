@@ -322,7 +322,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         {
             launch = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packagename);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             isException = true;
         }
@@ -366,7 +366,7 @@ public class CanvasUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
                 {
                     launch = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packagenames[i]);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     isException = true;
                 }
